@@ -16,8 +16,7 @@ public class CivObj
 	{
 		var words = spec.Split(' ');
 		type = words[0];
-		id = words[1];
-		name = char.ToUpper(id[0]) + id.Substring(1);
+		name = id = words[1];
 		for(var num = 2; num < words.Length; num += 2) cost[words[num]] = float.Parse(words[num + 1]);
 	}
 

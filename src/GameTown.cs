@@ -54,16 +54,11 @@ public partial class Game : MonoBehaviour
 
 	public virtual void SetupCivData()
 	{
-		civData = new Dictionary<string, CivObj>();
-		foreach(var type in ("building:tent wood 2,barn wood 50,graveyard stone 20,field wood 10,wonder;resource:food,wood,stone,skins,herbs,ore,leather,metal," +
+		civData = ("building:tent wood 2,barn wood 50,graveyard stone 20,field wood 10,wonder;resource:food,wood,stone,skins,herbs,ore,leather,metal," +
 			"piety,corpses,graves;upgrade:standard metal 20,trade leather 20,crew stone 200,husbandry food 100;unit:unemployed food 20,farmer unemployed 1," +
 			"woodcutter unemployed 1,miner unemployed 1,blacksmith unemployed 1,tanner unemployed 1,cleric unemployed 1,healer unemployed 1,totalSick," +
-			"labourer unemployed 1,soldier unemployed 1 metal 2,dragon piety 500 metal 100,wolf,raider").Split(';').Select(type => type.Split(':')))
-			foreach(var spec in type[1].Split(','))
-			{
-				var elem = new CivObj(type[0] + " " + spec);
-				civData[elem.id] = elem;
-			}
+			"labourer unemployed 1,soldier unemployed 1 metal 2,dragon piety 500 metal 100,wolf,raider").Split(';')
+			.SelectMany(type => type.Split(':')[1].Split(',').Select(spec => new CivObj(type.Split(':')[0] + " " + spec))).ToDictionary(elem => elem.id);
 		foreach(var elem in civData.Values.Where(elem => elem.type == "resource").Take(8)) elem.storage = civData["barn"];
 		civData["graves"].storage = civData["graveyard"];
 		civData["field"].subType = "land";
@@ -188,12 +183,6 @@ public partial class Game : MonoBehaviour
 		if(CurrentGoal < Goals.Length / 2 && Goals[CurrentGoal * 2 + 1] == name) AdvanceGoal(CurrentGoal + 1);
 	}
 
-	public virtual void Log(string line)
-	{
-		ProfileLog.Add(line);
-		ProfileHistoryText.text = line + "\n" + ProfileHistoryText.text;
-	}
-
 	public virtual IEnumerator TickerSlideIn()
 	{
 		for(var shown = 0; ; shown++)
@@ -201,8 +190,11 @@ public partial class Game : MonoBehaviour
 			while(shown == ProfileLog.Count) yield return null;
 			TickerTexts[0].text = ProfileLog[shown];
 			TickerTexts[0].gameObject.SetActive(true);
-			var ticker = TickerRects[0];
-			for(ticker.anchoredPosition.x = TheCanvasRect.sizeDelta.x; ticker.anchoredPosition.x > -TheCanvasRect.sizeDelta.x; ticker.anchoredPosition.x -= 160) yield return null;
+			for(var x = TheCanvasRect.sizeDelta.x; x > -TheCanvasRect.sizeDelta.x; x -= 160)
+			{
+				TickerRects[0].anchoredPosition.x = x;
+				yield return null;
+			}
 		}
 	}
 
@@ -332,7 +324,7 @@ public partial class Game : MonoBehaviour
 			lootable.ForEach(elem => elem.owned -= MathF.Floor(elem.owned / 10));
 			foreach(var elem in sackable.Where(elem => elem.owned > 0).Take(1)) elem.owned--;
 			Party(place, other).ForEach(unit => unit.owned = 0);
-			Log("Raiders sacked the town.");
+			ProfileLog.Add("Raiders sacked the town.");
 		}
 		else if(Strength(place, other) == 0) raiding.plunder += attack * 10;
 	}
@@ -405,7 +397,7 @@ public partial class Game : MonoBehaviour
 	{
 		if(!now && AsyncSessionRaidCounter != AsyncSessionRaidTime) yield break;
 		civData["raider"].owned += GameServer.Raid((int) population.current);
-		Log("Raiders from another town attack!");
+		ProfileLog.Add("Raiders attack!");
 	}
 
 	public virtual void UpdateAll()
@@ -454,6 +446,6 @@ public partial class Game : MonoBehaviour
 
 	public virtual void UpdateTower()
 	{
-		if(LastTowerBoardUpdate % 60 == 0) TowerBoard.text = GameServer.Tower(Saver.Get("CrewTag"), Saver.GetInt("Skulls"));
+		if(LastTowerBoardUpdate % 60 == 0) TowerBoard.text = GameServer.Tower();
 	}
 }

@@ -49,7 +49,7 @@ public class Menus : MonoBehaviour
 	public virtual void Purchase(string id)
 	{
 		if(Billing.Purchase(id)) game.AddCurrency(game.IAPAmounts[id[4] - '0']);
-		else Popup("The purchase was not completed.", Which => { });
+		else Popup("The purchase failed.", Which => { });
 	}
 
 	public virtual void FirstAd() { Ads.Shown++; }

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 public static class Player
 {
-	const string Layout = "tap:PlusesMenu,ResourceTotals PlusesMenu:Plus0,Plus1,Plus2 TickerMenu:Ticker0 buildings:BuildingsPanePanel " +
+	const string Layout = "tap:ResourceTotals PlusesMenu:Plus0,Plus1 TickerMenu:Ticker0 buildings:BuildingsPanePanel " +
 		"population:PopulationPanePanel PopulationPanePanel:PopulationPurchaseRow conquest:ConquestPanePanel ConquestPlunder:ConquestPlunderButton " +
 		"ConquestPanePanel:ConquestRaidMenu,ConquestRaidRally,ConquestPlunder,ConquestSecondsText wonder:WonderMenu WonderMenu:WonderTitle,WonderProgress " +
 		"trade:TradePanePanel TradePanePanel:TradeTraderPurchaseRow crew:CrewPanePanel,TowerPrize,TowerBoard " +
@@ -49,7 +49,7 @@ public static class Player
 		MonoBehaviour.StopAll();
 		objects = new Dictionary<string, GameObject>();
 		var root = Obj("Game");
-		var components = new Component[] { root.AddComponent(typeof(Splash)), root.AddComponent(typeof(Menus)), root.AddComponent(typeof(Game)) };
+		var components = new[] { typeof(Splash), typeof(Menus), typeof(Game) }.Select(root.AddComponent).ToArray();
 		foreach(var component in components)
 			foreach(var field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
 				if(Make(field.FieldType, field.Name) is object value) field.SetValue(component, value);
@@ -57,7 +57,7 @@ public static class Player
 		var menus = components[1] as Menus;
 		foreach(var group in Layout.Split(' ').Select(group => group.Split(':')))
 			foreach(var child in group[1].Split(',')) Obj(child).transform.parent = Obj(group[0]).transform;
-		foreach(var name in "Plus0 Plus1 Plus2 Ticker0".Split(' ')) Obj(name).AddComponent(typeof(Text));
+		foreach(var name in "Plus0 Plus1 Ticker0".Split(' ')) Obj(name).AddComponent(typeof(Text));
 		foreach(var pane in "tap buildings population conquest wonder trade crew upgrades profile".Split(' '))
 		{
 			Obj(pane).transform.parent = game.Panes.transform;

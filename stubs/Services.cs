@@ -25,16 +25,12 @@ public static class GameServer
 {
 	public static Dictionary<string, List<string>> Crews = new Dictionary<string, List<string>>();
 	public static HashSet<string> Online = new HashSet<string>();
-	static Dictionary<string, int> tower = new Dictionary<string, int>();
 	public static DateTime Now() => DateTime.UtcNow;
 	public static Dictionary<string, float> Tunes() => !File.Exists("tunes.txt") ? new Dictionary<string, float>() :
 		File.ReadLines("tunes.txt").Select(line => line.Split(' ')).ToDictionary(pair => pair[0], pair => float.Parse(pair[1]));
 	public static List<string> Members(string tag) => Crews.GetValueOrDefault(tag) ?? new List<string>();
 	public static bool Kick(string tag, string member) => Members(tag).Remove(member);
 	public static int Raid(int populationSent) => 1 + populationSent / 10;
-	public static string Tower(string tag, int skulls)
-	{
-		if(tag != "") tower[tag] = skulls;
-		return string.Join("\n", tower.OrderBy(crew => -crew.Value).Select(crew => crew.Key + " " + crew.Value));
-	}
+	// The tower board: the crews, largest first.
+	public static string Tower() => string.Join("\n", Crews.OrderBy(crew => -crew.Value.Count).Select(crew => crew.Key + " " + crew.Value.Count));
 }

@@ -56,7 +56,7 @@ namespace UnityEngine
 		public int childCount => children.Count;
 		public Transform Find(string childName) => children.Find(child => child.gameObject.name == childName);
 		public void SetSiblingIndex(int index) { parent.children.Remove(this); parent.children.Insert(index, this); }
-		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
+		public IEnumerator GetEnumerator() => children.GetEnumerator();
 	}
 
 	public class RectTransform : Transform { public Vector2 anchoredPosition, sizeDelta; }
@@ -100,12 +100,12 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Component
 	{
-		class Routine { public MonoBehaviour owner; public string name; public IEnumerator body; public float due; }
+		class Routine { public string name; public IEnumerator body; public float due; }
 		static List<Routine> routines = new List<Routine>();
 		public static void print(object message) => Console.WriteLine(message);
-		public void StartCoroutine(IEnumerator body) => Step(new Routine { owner = this, body = body });
-		public void StartCoroutine(string method) => Step(new Routine { owner = this, name = method, body = GetType().GetMethod(method).Invoke(this, null) as IEnumerator });
-		public void StopCoroutine(string method) => routines.RemoveAll(routine => routine.owner == this && routine.name == method);
+		public void StartCoroutine(IEnumerator body) => Step(new Routine { body = body });
+		public void StartCoroutine(string method) => Step(new Routine { name = method, body = GetType().GetMethod(method).Invoke(this, null) as IEnumerator });
+		public void StopCoroutine(string method) => routines.RemoveAll(routine => routine.name == method);
 		static void Step(Routine routine)
 		{
 			routines.Remove(routine);
