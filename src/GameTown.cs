@@ -49,8 +49,8 @@ public partial class Game : MonoBehaviour
 	public bool EnteringPopupName;
 	public static float ReVerifySubtraction;
 
-	// Each goal's text, then the trigger that completes it.
-	static readonly string[] Goals = "Tap food.,Tap,Build a tent.,tent,Buy a citizen.,unemployed,Train a farmer.,farmer,Train a woodcutter.,woodcutter,Build a barn.,barn,Fill a store.,Cap,Name your town.,".Split(',');
+	// Text, trigger, text, trigger...
+	static readonly string[] Goals = "Tap food,Tap,Build a tent,tent,Buy a citizen,unemployed,Train a farmer,farmer,Train a woodcutter,woodcutter,Build a barn,barn,Fill a store,Cap,Name your town,".Split(',');
 
 	public virtual void SetupCivData()
 	{
@@ -141,14 +141,13 @@ public partial class Game : MonoBehaviour
 		StartCoroutine(ShowPlus(Pluses[PlusIndex++ % Pluses.Length]));
 		TutorialTrigger("Tap");
 		UpdateResourceTotals();
-	}
-
-	public virtual IEnumerator ShowPlus(Text plus)
-	{
-		plus.text = "+1";
-		plus.gameObject.SetActive(true);
-		yield return new WaitForSeconds(0.5f);
-		plus.gameObject.SetActive(false);
+		IEnumerator ShowPlus(Text plus)
+		{
+			plus.text = "+1";
+			plus.gameObject.SetActive(true);
+			yield return new WaitForSeconds(0.5f);
+			plus.gameObject.SetActive(false);
+		}
 	}
 
 	public virtual void paneSelect(string name)
@@ -175,7 +174,7 @@ public partial class Game : MonoBehaviour
 		Saver.Set("CurrentGoal", CurrentGoal = n);
 		ProfileGoal.SetActive(n < Goals.Length / 2);
 		if(n < Goals.Length / 2) ProfileGoalText.text = Goals[n * 2];
-		if(n == 7) Menu.Popup("Your town has grown! Would you like to name it?", "Sure!", "No", CivNamePopup);
+		if(n == 7) Menu.Popup("Would you like to name your town?", "Sure!", "No", CivNamePopup);
 	}
 
 	public virtual void TutorialTrigger(string name)

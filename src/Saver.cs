@@ -10,7 +10,7 @@ public static class Saver
 	static string FileName;
 
 	public static Dictionary<string, string> Read(string file) => !File.Exists(file) ? new Dictionary<string, string>() :
-		File.ReadLines(file).Select(line => line.Split(' ', 2)).Where(pair => pair.Length == 2).ToDictionary(pair => pair[0], pair => pair[1]);
+		File.ReadLines(file).Select(line => line.Split(' ', 2)).ToDictionary(pair => pair[0], pair => pair[1]);
 
 	static Dictionary<string, string> Data()
 	{

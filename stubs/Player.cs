@@ -64,6 +64,8 @@ public static class Player
 			AddButton(pane + "Tab", "Game", () => game.paneSelect(pane));
 		}
 		foreach(var id in "food wood stone".Split(' ')) AddButton(id, "tap", () => game.Tap(id));
+		AddButton("Increment", "Game", () => game.ChangeIncrement(game.Increment * 10 % 999));
+		AddButton("Rename", "profile", game.Rename);
 		game.PopupButton0.onClick.AddListener(() => menus.PopupAnswer(true));
 		game.PopupButton1.onClick.AddListener(() => menus.PopupAnswer(false));
 		game.ConquestPlunderButton.onClick.AddListener(game.Plunder);

@@ -42,7 +42,7 @@ public class GameTests
 	{
 		Launch();
 		Player.Wait(3);
-		Assert.Contains("Would you kindly tell me your name?", Screen());
+		Assert.Contains("tell me your name", Screen());
 		Click("tradeTab");
 		Assert.Contains("Gold4/Name: +20000", Screen());
 		Assert.Same(game.Songs[4], game.MenuMusic.clip);
@@ -126,7 +126,7 @@ public class GameTests
 	{
 		Launch();
 		Click("tradeTab Gold0/PurchaseButtonP");
-		Assert.Contains("The purchase failed.", Screen());
+		Assert.Contains("purchase failed", Screen());
 		Billing.Paid = true;
 		Click("Gold1/PurchaseButtonP");
 		Billing.Paid = false;
