@@ -43,7 +43,7 @@ public partial class Game : MonoBehaviour
 	public TraderClass trader;
 	public int[] IAPAmounts;
 	public string CivName, ActivePane;
-	public int CurrentGoal, PreviousSong, Increment, PlusIndex, SeenLog, AsyncSessionRaidTime;
+	public int CurrentGoal, PreviousSong, Increment = 1, PlusIndex, SeenLog, AsyncSessionRaidTime;
 	public int TimeSinceLastCrewButton, LastConquestBoardUpdate, LastCareerBoardUpdate, LastTowerBoardUpdate, LastCrewChatUpdate, ConquestSecondsRemaining;
 	public int SaveCounter, MasterCounter, TimeSinceLastAd, TimeSinceLastRewardedVideo, AsyncRaidDataGrabCounter, AsyncSessionRaidCounter, RaidButtonsActiveTime, PopulationLeaderboardCounter;
 	public bool EnteringPopupName;

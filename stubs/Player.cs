@@ -76,7 +76,7 @@ public static class Player
 					new GameObject(field.Name).AddComponent(field.FieldType).transform.parent = pair.Value.transform;
 			if(pair.Value.transform.parent == null && pair.Value != root && !pair.Key.EndsWith("Prefab")) pair.Value.transform.parent = root.transform;
 		}
-		game.TheCanvasRect.sizeDelta.x = 1280;
+		game.TheCanvasRect.sizeDelta = new Vector2 { x = 1280, y = 720 };
 		game.PopupNameEntry.textComponent = game.PopupNameEntryText;
 		game.PopupNameEntry.gameObject.SetActive(false);
 		menus.PopupMenu.SetActive(false);
