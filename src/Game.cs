@@ -211,8 +211,8 @@ public partial class Game : MonoBehaviour
 		var BackgroundAlreadyMoved = false;
 		if(!Saver.GetBoolean("LaunchedBefore"))
 		{
-			CivName = TownNames.Names[Random.Range(0, TownNames.Names.Length - 1)];
-			Menus.PlayerName = RulerNames.Names[Random.Range(0, RulerNames.Names.Length - 1)];
+			CivName = TownNames.Names[Random.Range(0, TownNames.Names.Length)];
+			Menus.PlayerName = RulerNames.Names[Random.Range(0, RulerNames.Names.Length)];
 			// Starting amounts are set only on the first launch. Later launches go through
 			// OpenGame instead.
 			foreach(var key in civData.Keys) civData[key].init(0);
