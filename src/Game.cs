@@ -12,7 +12,7 @@ public partial class Game : MonoBehaviour
 	public virtual void Start()
 	{
 		//useful
-		Menu = GetComponent(typeof(Menus)) as Menus;
+		Menu = GetComponent<Menus>();
 		//create data
 		SetupCivData();
 		//language
@@ -34,8 +34,8 @@ public partial class Game : MonoBehaviour
 		var num = 0;
 		foreach(Transform child in PlusesMenu.transform)
 		{
-			Pluses[num] = child.gameObject.GetComponent(typeof(Text)) as Text;
-			PlusRects[num] = child.gameObject.GetComponent(typeof(RectTransform)) as RectTransform;
+			Pluses[num] = child.gameObject.GetComponent<Text>();
+			PlusRects[num] = child.gameObject.GetComponent<RectTransform>();
 			child.gameObject.SetActive(false);
 			num++;
 		}
@@ -46,8 +46,8 @@ public partial class Game : MonoBehaviour
 		TickerRects = new RectTransform[TickerMenu.transform.childCount];
 		foreach(Transform child in TickerMenu.transform)
 		{
-			TickerTexts[num] = child.gameObject.GetComponent(typeof(Text)) as Text;
-			TickerRects[num] = child.gameObject.GetComponent(typeof(RectTransform)) as RectTransform;
+			TickerTexts[num] = child.gameObject.GetComponent<Text>();
+			TickerRects[num] = child.gameObject.GetComponent<RectTransform>();
 			child.gameObject.SetActive(false);
 			num++;
 		}
@@ -86,21 +86,21 @@ public partial class Game : MonoBehaviour
 		foreach(CivObj elem in buildingData)
 			if(elem.subType == "normal" || elem.subType == "land")
 			{
-				var row = Instantiate(PurchaseRowBuildingPrefab) as GameObject;
+				var row = Instantiate(PurchaseRowBuildingPrefab);
 				row.transform.parent = BuildingsPanePanel.transform;
 				AddToRowDictionary(elem, row);
 			}
 		foreach(CivObj elem in unitData)
 			if(elem.place == "home" && elem.id != "unemployed" && elem.id != "totalSick" && elem.id != "cat")
 			{
-				var row = Instantiate(PurchaseRowUnitPrefab) as GameObject;
+				var row = Instantiate(PurchaseRowUnitPrefab);
 				row.transform.parent = PopulationPanePanel.transform;
 				AddToRowDictionary(elem, row);
 			}
 		foreach(CivObj elem in unitData)
 			if(elem.place == "party" && elem.alignment == "player")
 			{
-				var row = Instantiate(PurchaseRowConquestPrefab) as GameObject;
+				var row = Instantiate(PurchaseRowConquestPrefab);
 				row.transform.parent = ConquestPanePanel.transform;
 				// After parenting, the new row is the last child. Moving it to childCount - 5
 				// leaves the panel's last four existing children below every conquest row.
@@ -111,7 +111,7 @@ public partial class Game : MonoBehaviour
 		foreach(CivObj elem in unitData)
 			if(elem.place == "wonder")
 			{
-				var row = Instantiate(PurchaseRowUnitPrefab) as GameObject;
+				var row = Instantiate(PurchaseRowUnitPrefab);
 				row.transform.parent = WonderMenu.transform;
 				// Every wonder row is inserted at index 2, so later rows sit above earlier ones.
 				// LabourerRow ends up holding the last one added.
@@ -121,7 +121,7 @@ public partial class Game : MonoBehaviour
 			}
 		foreach(CivObj elem in upgradeData)
 		{
-			var row = Instantiate(PurchaseRowBuildingPrefab) as GameObject;
+			var row = Instantiate(PurchaseRowBuildingPrefab);
 			AddToRowDictionary(elem, row);
 			Rows[elem.id].PurchaseButtonIcon.gameObject.SetActive(true);
 			Rows[elem.id].PurchaseValuePText.gameObject.SetActive(true);
@@ -158,10 +158,10 @@ public partial class Game : MonoBehaviour
 		ProfileLog = new List<string>();
 		foreach(var key in Rows.Keys)
 		{
-			(Rows[key].Row.GetComponent(typeof(RectTransform)) as RectTransform).localScale = Vector3.one; //Vita suckage
-			var Slide = (Rows[key].Row.GetComponent(typeof(RectTransform)) as RectTransform).localPosition;
+			Rows[key].Row.GetComponent<RectTransform>().localScale = Vector3.one; //Vita suckage
+			var Slide = Rows[key].Row.GetComponent<RectTransform>().localPosition;
 			Slide.z = 0;
-			(Rows[key].Row.GetComponent(typeof(RectTransform)) as RectTransform).localPosition = Slide;
+			Rows[key].Row.GetComponent<RectTransform>().localPosition = Slide;
 		}
 		
 		//shop stuff
@@ -176,7 +176,7 @@ public partial class Game : MonoBehaviour
 		// below. TradeIAPImages and App.IAPProducts must hold at least five items.
 		for(var num2 = 0; num2 < 5; num2++)
 		{
-			var row = Instantiate(PurchaseRowIAPPrefab) as GameObject;
+			var row = Instantiate(PurchaseRowIAPPrefab);
 			row.transform.parent = TradeTraderPurchaseRow.transform.parent;
 			row.transform.localScale = Vector3.one;
 			var Slide = row.transform.localPosition;

@@ -246,7 +246,7 @@ public partial class Game : MonoBehaviour
 	{
 		foreach(var member in YourCrew.Members)
 		{
-			var row = Instantiate(PurchaseRowUnitPrefab) as GameObject;
+			var row = Instantiate(PurchaseRowUnitPrefab);
 			row.transform.parent = CrewPanePanel.transform;
 			AddToRowDictionary("Crew" + member, row);
 			Rows["Crew" + member].Name.text = member;

@@ -11,7 +11,7 @@ public class Menus : MonoBehaviour
 	public static string PlayerName;
 	public static Dictionary<string, float> Tunes = new Dictionary<string, float>();
 	Action<bool> Answer;
-	Game game => GetComponent(typeof(Game)) as Game;
+	Game game => GetComponent<Game>();
 
 	public virtual void Popup(string text, string yes, string no, Action<bool> answer)
 	{

@@ -89,12 +89,12 @@ public static class Player
 			Shown(child, path + child.gameObject.name + "/").Prepend((path + child.gameObject.name, child.gameObject)));
 
 	public static string Screen(GameObject root) => string.Join("\n", from pair in Shown(root.transform, "")
-		let text = (pair.shown.GetComponent(typeof(Text)) as Text)?.text where text?.Length > 0 select pair.path + ": " + text);
+		let text = pair.shown.GetComponent<Text>()?.text where text?.Length > 0 select pair.path + ": " + text);
 
 	public static string Click(GameObject root, string path)
 	{
 		var found = Shown(root.transform, "").Where(pair => pair.path == path || pair.path.EndsWith("/" + path))
-			.Select(pair => pair.shown.GetComponent(typeof(Button)) as Button).FirstOrDefault(button => button != null);
+			.Select(pair => pair.shown.GetComponent<Button>()).FirstOrDefault(button => button != null);
 		if(found == null) return "No button " + path;
 		if(!found.interactable) return path + " can't be pressed";
 		found.onClick.Invoke();
@@ -122,7 +122,7 @@ public static class Player
 			Wait(seconds);
 			Console.WriteLine("> " + line + "\n" + said + "\n" + Screen(root) + "\n");
 		}
-		var game = root.GetComponent(typeof(Game)) as Game;
+		var game = root.GetComponent<Game>();
 		game.StartCoroutine(game.OnApplicationPause(true));
 	}
 }

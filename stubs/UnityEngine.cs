@@ -9,7 +9,7 @@ namespace UnityEngine
 	public class Object
 	{
 		public string name;
-		public static Object Instantiate(Object original) => (original as GameObject).Copy(original.name + "(Clone)");
+		public static T Instantiate<T>(T original) where T : Object => (original as GameObject).Copy(original.name + "(Clone)") as T;
 	}
 
 	public class GameObject : Object
@@ -20,6 +20,7 @@ namespace UnityEngine
 		public GameObject(string name) { this.name = name; transform = AddComponent(typeof(RectTransform)) as RectTransform; }
 		public void SetActive(bool value) => activeSelf = value;
 		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
+		public T GetComponent<T>() where T : Component => GetComponent(typeof(T)) as T;
 		public Component AddComponent(Type type)
 		{
 			var component = Activator.CreateInstance(type) as Component;
@@ -41,6 +42,7 @@ namespace UnityEngine
 		public GameObject gameObject;
 		public RectTransform transform => gameObject.transform;
 		public Component GetComponent(Type type) => gameObject.GetComponent(type);
+		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 	}
 
 	public class Transform : Component, IEnumerable

@@ -18,7 +18,7 @@ public class GameTests
 		Application.persistentDataPath = folder ?? Directory.CreateTempSubdirectory().FullName;
 		Application.systemLanguage = language;
 		root = Player.Scene();
-		game = root.GetComponent(typeof(Game)) as Game;
+		game = root.GetComponent<Game>();
 	}
 
 	string Screen() => Player.Screen(root);
