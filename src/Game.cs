@@ -360,8 +360,7 @@ public partial class Game : MonoBehaviour
 			if(Menus.Tune("TuneConquestWeek") != 0 && Mathf.Round(Menus.Tune("TuneConquestWeek")) != Saver.GetInt("ConquestWeek"))
 			{
 				Saver.Set("Skulls", 0);
-				var WeekInt = (int) Mathf.Round(Menus.Tune("TuneConquestWeek"));
-				Saver.Set("ConquestWeek", WeekInt);
+				Saver.Set("ConquestWeek", (int) Mathf.Round(Menus.Tune("TuneConquestWeek")));
 			}
 			if(population.current >= 20) Menu.Achievement("growing", 100);
 			if(population.current >= 100000) Menu.Achievement("metropolis", 100);
