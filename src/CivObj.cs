@@ -17,7 +17,7 @@ public class CivObj
 		var words = spec.Split(' ');
 		type = words[0];
 		name = id = words[1];
-		for(var num = 2; num < words.Length; num += 2) cost[words[num]] = float.Parse(words[num + 1]);
+		for(var index = 2; index < words.Length; index += 2) cost[words[index]] = float.Parse(words[index + 1]);
 	}
 
 	public bool HasTimer => duration > 0;

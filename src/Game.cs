@@ -31,25 +31,25 @@ public partial class Game : MonoBehaviour
 		// Children are hidden only after their components are cached.
 		Pluses = new Text[PlusesMenu.transform.childCount];
 		PlusRects = new RectTransform[PlusesMenu.transform.childCount];
-		var num = 0;
+		var index = 0;
 		foreach(Transform child in PlusesMenu.transform)
 		{
-			Pluses[num] = child.gameObject.GetComponent<Text>();
-			PlusRects[num] = child.gameObject.GetComponent<RectTransform>();
+			Pluses[index] = child.gameObject.GetComponent<Text>();
+			PlusRects[index] = child.gameObject.GetComponent<RectTransform>();
 			child.gameObject.SetActive(false);
-			num++;
+			index++;
 		}
 		// The counter is reset so the ticker arrays also fill from index 0.
-		num = 0;
+		index = 0;
 		TickerMenu.SetActive(true);
 		TickerTexts = new Text[TickerMenu.transform.childCount];
 		TickerRects = new RectTransform[TickerMenu.transform.childCount];
 		foreach(Transform child in TickerMenu.transform)
 		{
-			TickerTexts[num] = child.gameObject.GetComponent<Text>();
-			TickerRects[num] = child.gameObject.GetComponent<RectTransform>();
+			TickerTexts[index] = child.gameObject.GetComponent<Text>();
+			TickerRects[index] = child.gameObject.GetComponent<RectTransform>();
 			child.gameObject.SetActive(false);
-			num++;
+			index++;
 		}
 		//resource lists
 		resourceData = new List<CivObj>();
@@ -174,7 +174,7 @@ public partial class Game : MonoBehaviour
 		IAPRows = new List<RowData>();
 		// The fixed count of 5 matches the five IAPAmounts entries and the product indices used
 		// below. TradeIAPImages and App.IAPProducts must hold at least five items.
-		for(var num2 = 0; num2 < 5; num2++)
+		for(var product = 0; product < 5; product++)
 		{
 			var row = Instantiate(PurchaseRowIAPPrefab);
 			row.transform.parent = TradeTraderPurchaseRow.transform.parent;
@@ -182,22 +182,22 @@ public partial class Game : MonoBehaviour
 			var Slide = row.transform.localPosition;
 			Slide.z = 0;
 			row.transform.localPosition = Slide;
-			AddToRowDictionary("Gold" + num2, row);
-			var rowData = Rows["Gold" + num2];
+			AddToRowDictionary("Gold" + product, row);
+			var rowData = Rows["Gold" + product];
 			IAPRows.Add(rowData);
-			rowData.Image.sprite = TradeIAPImages[num2];
-			rowData.Name.text = "+" + IAPAmounts[num2];
-			if(Settings.Language != "English") rowData.Top.text = string.Empty; else rowData.Top.text = App.IAPProducts[num2].NameLocalized().ToUpper();
+			rowData.Image.sprite = TradeIAPImages[product];
+			rowData.Name.text = "+" + IAPAmounts[product];
+			if(Settings.Language != "English") rowData.Top.text = string.Empty; else rowData.Top.text = App.IAPProducts[product].NameLocalized().ToUpper();
 			rowData.PurchaseButtonIcon.sprite = PurchaseIconTrade;
 			rowData.PurchaseButtonIcon.gameObject.SetActive(true);
 			rowData.PurchaseValuePText.gameObject.SetActive(false);
 			rowData.Value.text = string.Empty;
-			// Each button gets its own literal product id. A lambda reading num2 would capture the
+			// Each button gets its own literal product id. A lambda reading product would capture the
 			// single shared loop variable, and every button would then see 5 once the loop ends.
-			if(num2 == 0) rowData.PurchaseButtonP.onClick.AddListener(() => Menu.Purchase("gold0"));
-			else if(num2 == 1) rowData.PurchaseButtonP.onClick.AddListener(() => Menu.Purchase("gold1"));
-			else if(num2 == 2) rowData.PurchaseButtonP.onClick.AddListener(() => Menu.Purchase("gold2"));
-			else if(num2 == 3) rowData.PurchaseButtonP.onClick.AddListener(() => Menu.Purchase("gold3"));
+			if(product == 0) rowData.PurchaseButtonP.onClick.AddListener(() => Menu.Purchase("gold0"));
+			else if(product == 1) rowData.PurchaseButtonP.onClick.AddListener(() => Menu.Purchase("gold1"));
+			else if(product == 2) rowData.PurchaseButtonP.onClick.AddListener(() => Menu.Purchase("gold2"));
+			else if(product == 3) rowData.PurchaseButtonP.onClick.AddListener(() => Menu.Purchase("gold3"));
 			else rowData.PurchaseButtonP.onClick.AddListener(() => Menu.Purchase("gold4"));
 		}
 		TradeHalfTimersPurchaseRow.SetActive(false);
@@ -233,7 +233,7 @@ public partial class Game : MonoBehaviour
 			OpenGame();
 			Menu.FirstAd();
 		}
-		if(Settings.Language != "English") for(var num2 = 0; num2 < civSizes.Length; num2++) civSizes[num2].name = Loc.L("CivSize_" + num2);
+		if(Settings.Language != "English") for(var size = 0; size < civSizes.Length; size++) civSizes[size].name = Loc.L("CivSize_" + size);
 		if(Settings.Language == "Russian") ResourceHappinessTitle.gameObject.SetActive(false);
 		//title menu stuff:
 		paneSelect("tap");
@@ -247,25 +247,25 @@ public partial class Game : MonoBehaviour
 		ConquestPlunderButton.transform.parent.gameObject.SetActive(false);
 		ConquestRaidRally.SetActive(false); //this has to be deactivated explicitly otherwise it appears immediately on launch (because Rally has a timer)
 		//move the background flats into place
-		for(var num2 = 0; num2 < 3; num2++)
+		for(var depth = 0; depth < 3; depth++)
 		{
 			RectTransform[] Layer;
-			     if(num2 == 0) Layer = BackdropForegrounds;
-			else if(num2 == 1) Layer = BackdropMiddlegrounds;
+			     if(depth == 0) Layer = BackdropForegrounds;
+			else if(depth == 1) Layer = BackdropMiddlegrounds;
 			else               Layer = BackdropSkies;
-			for(var num3 = 0; num3 < Layer.Length; num3++)
+			for(var flat = 0; flat < Layer.Length; flat++)
 			{
-				if(num3 == 0)
+				if(flat == 0)
 				{
-					if(!BackgroundAlreadyMoved) Layer[num3].anchoredPosition = Menus.Position(Layer[num3].anchoredPosition, 0); //just sets it to 0 if its the first thing
+					if(!BackgroundAlreadyMoved) Layer[flat].anchoredPosition = Menus.Position(Layer[flat].anchoredPosition, 0); //just sets it to 0 if its the first thing
 					else // adds it back to the end
 					{
 						// For a returning player the first flat starts at a random point up to one
 						// whole layer's travel to the left. For example, three flats 800 wide on a
 						// 1280 canvas give a range of (-800 - 1280) * 3 = -6240 up to 0, so the
 						// scenery doesn't restart at the same spot every launch.
-						var fromEnd = Random.Range((-Layer[num3].sizeDelta.x- TheCanvasRect.sizeDelta.x) * Layer.Length, 0);
-						Layer[num3].anchoredPosition = Menus.Position(Layer[num3].anchoredPosition, fromEnd);
+						var fromEnd = Random.Range((-Layer[flat].sizeDelta.x- TheCanvasRect.sizeDelta.x) * Layer.Length, 0);
+						Layer[flat].anchoredPosition = Menus.Position(Layer[flat].anchoredPosition, fromEnd);
 					}
 				}
 				else //adds it to the end of the array
@@ -274,8 +274,8 @@ public partial class Game : MonoBehaviour
 					// before. With the previous flat at x = 100 and 800 wide on a 1280 canvas,
 					// this one lands at 1280 + 100 + 800 = 2180. This depends on the flats being
 					// processed in array order.
-					var fromEnd = TheCanvasRect.sizeDelta.x + (Layer[num3-1].anchoredPosition.x + Layer[num3-1].sizeDelta.x);
-					Layer[num3].anchoredPosition = Menus.Position(Layer[num3].anchoredPosition, fromEnd);
+					var fromEnd = TheCanvasRect.sizeDelta.x + (Layer[flat-1].anchoredPosition.x + Layer[flat-1].sizeDelta.x);
+					Layer[flat].anchoredPosition = Menus.Position(Layer[flat].anchoredPosition, fromEnd);
 				}
 			}
 		}

@@ -159,8 +159,8 @@ public partial class Game : MonoBehaviour
 
 	public virtual void ShowChild(GameObject container, int n)
 	{
-		var num = 0;
-		foreach(Transform child in container.transform) child.gameObject.SetActive(num++ == n);
+		var index = 0;
+		foreach(Transform child in container.transform) child.gameObject.SetActive(index++ == n);
 	}
 
 	public virtual void ChangePopulationCategory(int n) => ShowChild(PopulationCategories, n);

@@ -24,7 +24,7 @@ public static class Player
 		if(type.IsArray)
 		{
 			var items = Array.CreateInstance(type.GetElementType(), 5);
-			for(var num = 0; num < 5; num++) items.SetValue(Make(type.GetElementType(), name + num), num);
+			for(var index = 0; index < 5; index++) items.SetValue(Make(type.GetElementType(), name + index), index);
 			return items;
 		}
 		if(type == typeof(Sprite)) return new Sprite();

@@ -12,7 +12,7 @@ public class Product
 
 public static class Billing
 {
-	public static Product[] Products = "Purse Sack Chest Cart Vault".Split(' ').Select((size, num) => new Product { id = "gold" + num, name = size + " of gold" }).ToArray();
+	public static Product[] Products = "Purse Sack Chest Cart Vault".Split(' ').Select((size, index) => new Product { id = "gold" + index, name = size + " of gold" }).ToArray();
 	// Every purchase answers unpaid; only a test's own call sets this.
 	public static bool Paid;
 	public static bool Purchase(string id) => Paid;
